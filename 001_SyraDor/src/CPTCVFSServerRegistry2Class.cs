@@ -43,5 +43,11 @@ namespace SyraDor
 		/// </summary>
 		[DispId(7)]
 		public virtual extern PTCVFSErrorCode EnumRegisteredServers([In] PTCVFSCallerContext callerContext, [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_RECORD)] out PTCVFSServerInfo[] pServerInfos);
+
+		public virtual extern event IPTCVFSServerRegistry2Events_OnServerAddedEventHandler OnServerAdded;
+
+		public virtual extern event IPTCVFSServerRegistry2Events_OnServerDeletedEventHandler OnServerDeleted;
+
+		public virtual extern event IPTCVFSServerRegistry2Events_OnServerModifiedEventHandler OnServerModified;
 	}
 }

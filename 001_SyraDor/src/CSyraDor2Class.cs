@@ -28,5 +28,9 @@ namespace SyraDor
 
 		[DispId(4)]
 		public virtual extern PTCVFSErrorCode UnregisterAgent2([MarshalAs(UnmanagedType.Interface), In] IPTCVFSAgent2 pAgent);
+
+		public virtual extern event ISyraDor2Events_OnProcessTerminatedEventHandler OnProcessTerminated;
+
+		public virtual extern event ISyraDorEvents_OnAgentReleasedEventHandler OnAgentReleased;
 	}
 }

@@ -54,5 +54,11 @@ namespace SyraDor
 
 		[DispId(10)]
 		public virtual extern PTCVFSErrorCode RemoveVFSStubFolder([In, MarshalAs(UnmanagedType.Interface)] IPTCVFSAgent3 pAgent, [In, MarshalAs(UnmanagedType.BStr)] string stubFolderPath);
+
+		public virtual extern event ISyraDor3Events_OnVFSTerminateEventHandler OnVFSTerminate;
+
+		public virtual extern event ISyraDor2Events_OnProcessTerminatedEventHandler OnProcessTerminated;
+
+		public virtual extern event ISyraDorEvents_OnAgentReleasedEventHandler OnAgentReleased;
 	}
 }

@@ -18,5 +18,7 @@ namespace SyraDor
 
 		[DispId(2)]
 		public virtual extern PTCVFSErrorCode UnregisterAgent([In, MarshalAs(UnmanagedType.Interface)] IPTCVFSAgent pAgent);
+
+		public virtual extern event ISyraDorEvents_OnAgentReleasedEventHandler OnAgentReleased;
 	}
 }

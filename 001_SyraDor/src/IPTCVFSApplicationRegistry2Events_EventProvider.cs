@@ -36,6 +36,12 @@ namespace SyraDor
 		/// </summary>
 		[DispId(7)]
 		public virtual extern PTCVFSErrorCode EnumRegisteredApplications([In] PTCVFSCallerContext callerContext, [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_RECORD)] out PTCVFSApplicationInfo[] pAppInfos);
+
+		public virtual extern event IPTCVFSApplicationRegistry2Events_OnApplicationAddedEventHandler OnApplicationAdded;
+
+		public virtual extern event IPTCVFSApplicationRegistry2Events_OnApplicationDeletedEventHandler OnApplicationDeleted;
+
+		public virtual extern event IPTCVFSApplicationRegistry2Events_OnApplicationModifiedEventHandler OnApplicationModified;
 	}
 
 	internal sealed partial class IPTCVFSApplicationRegistry2Events_EventProvider : IPTCVFSApplicationRegistry2Events_Event, IDisposable

@@ -4,6 +4,70 @@ using System.Security;
 namespace SyraDor
 {
     /// <summary>
+    /// The registry looks applications up by bstrName; the executable path is carried along.
+    /// </summary>
+    [ StructLayout(LayoutKind.Sequential, Pack = 1),  
+     System.Runtime.InteropServices.GuidAttribute("316D0168-BD27-4F4B-8656-0606B3F50DD8")]
+    public struct PTCVFSApplicationInfo
+    {
+        [  
+         MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
+        public string bstrName;
+        [  
+         MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
+        public string bstrExecutablePath;
+    }
+
+    [ StructLayout(LayoutKind.Sequential, Pack = 1),  
+     System.Runtime.InteropServices.GuidAttribute("CE085A01-49C4-4E59-9B2F-F7AC03E706F6")]
+    public struct PTCVFSAttributeDescription
+    {
+        [  
+         MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
+        public string bstrName;
+        [  
+         MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
+        public string bstrValue;
+    }
+
+    /// <summary>
+    /// Identifies the caller of a registry or transaction call; the registry events hand the user id on.
+    /// </summary>
+    [ StructLayout(LayoutKind.Sequential, Pack = 1),  
+     System.Runtime.InteropServices.GuidAttribute("2FC8C74F-C54B-4F4A-A0E7-604E0861F25D")]
+    public struct PTCVFSCallerContext
+    {
+        [  
+         MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
+        public string bstrUserID;
+    }
+
+    [ StructLayout(LayoutKind.Sequential, Pack = 1),  
+     System.Runtime.InteropServices.GuidAttribute("198F2E3F-8579-46C6-A651-A1DDB58E02ED")]
+    public struct PTCVFSConflict
+    {
+        [  
+         MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
+        public string bstrPath;
+        public PTCVFSErrorCode errorCode;
+    }
+
+    [ StructLayout(LayoutKind.Sequential, Pack = 1),  
+     System.Runtime.InteropServices.GuidAttribute("E8CA594E-9081-49C3-8685-A0A6ADF513F0")]
+    public struct PTCVFSDirEntry
+    {
+        [  
+         MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
+        public string bstrName;
+        /// <summary>
+        /// PTCVFSFileAttribute bits, combined with bitwise OR.
+        /// </summary>
+        public uint attributes;
+        public ulong ulFileSize;
+        public PTCVFSFiletime tLastModified;
+    }
+
+    /// <summary>
     /// Values are ordinals starting at 0, and SUCCESS is 21. Test for success by comparing with
     /// SUCCESS, never by checking for zero, because zero here is ACCESS_DENIED.
     /// </summary>
