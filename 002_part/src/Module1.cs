@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using SyraDor;
 
 partial class Module1
 {
@@ -485,69 +486,69 @@ partial class Module1
     internal static unsafe int TranslatePath(IPTCVFSAgentWrapper* self, char* virtualPath, char* virtualTargetPathForRename,
         PTCVFSOperationDetails pOpDetails, char** pTranslatedPath, char** pTranslatedTargetPathForRename, PTCVFSErrorCode* pErrCode, uint* pFileProperty)
     {
-        *pErrCode = PTCVFSErrorCode.NotImplemented;
+        *pErrCode = PTCVFSErrorCode.PTCVFSErrorCode_NOT_IMPLEMENTED;
         return 1;
     }
 
     internal static unsafe int CheckOperation(IPTCVFSAgentWrapper* self, char* virtualPath, char* virtualTargetPathForRename,
         PTCVFSOperationDetails opDetail, PTCVFSErrorCode* pErrCode)
     {
-        *pErrCode = PTCVFSErrorCode.NotImplemented;
+        *pErrCode = PTCVFSErrorCode.PTCVFSErrorCode_NOT_IMPLEMENTED;
         return 1;
     }
 
     internal static unsafe int EnumerateDirectory(IPTCVFSAgentWrapper* self, char* pathToEnumerate, PTCVFSOperationDetails opDetail,
         tagSAFEARRAY** pDirEntries, PTCVFSErrorCode* pErrorCode)
     {
-        *pErrorCode = PTCVFSErrorCode.NotImplemented;
+        *pErrorCode = PTCVFSErrorCode.PTCVFSErrorCode_NOT_IMPLEMENTED;
         return 1;
     }
 
     internal static unsafe int StartTransaction(IPTCVFSAgentWrapper* self, PTCVFSCallerContext callerContext, char* bstrTxContext,
         uint ulTxType, PTCVFSErrorCode* pErrorCode)
     {
-        *pErrorCode = PTCVFSErrorCode.NotImplemented;
+        *pErrorCode = PTCVFSErrorCode.PTCVFSErrorCode_NOT_IMPLEMENTED;
         return 1;
     }
 
     internal static unsafe int ValidateTransaction(IPTCVFSAgentWrapper* self, PTCVFSCallerContext callerContext, char* bstrTxContext,
         tagSAFEARRAY** pConflicts, PTCVFSErrorCode* pErrorCode)
     {
-        *pErrorCode = PTCVFSErrorCode.NotImplemented;
+        *pErrorCode = PTCVFSErrorCode.PTCVFSErrorCode_NOT_IMPLEMENTED;
         return 1;
     }
 
     internal static unsafe int CompleteTransaction(IPTCVFSAgentWrapper* self, PTCVFSCallerContext callerContext, char* bstrTxContext,
         tagSAFEARRAY** pConflicts, PTCVFSErrorCode* pErrorCode)
     {
-        *pErrorCode = PTCVFSErrorCode.NotImplemented;
+        *pErrorCode = PTCVFSErrorCode.PTCVFSErrorCode_NOT_IMPLEMENTED;
         return 1;
     }
 
     internal static unsafe int SearchByCriteria(IPTCVFSAgentWrapper* self, PTCVFSCallerContext callerContext,
         char* bstrSearchCriteria, tagSAFEARRAY** pItemInfos, PTCVFSErrorCode* pErrorCode)
     {
-        *pErrorCode = PTCVFSErrorCode.NotImplemented;
+        *pErrorCode = PTCVFSErrorCode.PTCVFSErrorCode_NOT_IMPLEMENTED;
         return 1;
     }
 
     internal static unsafe int SearchByCriteriaList(IPTCVFSAgentWrapper* self, PTCVFSCallerContext callerContext,
         tagSAFEARRAY* searchCriteria, tagSAFEARRAY** pItemInfos, PTCVFSErrorCode* pErrorCode)
     {
-        *pErrorCode = PTCVFSErrorCode.NotImplemented;
+        *pErrorCode = PTCVFSErrorCode.PTCVFSErrorCode_NOT_IMPLEMENTED;
         return 1;
     }
 
     internal static unsafe int NotifyProcessStart(IPTCVFSAgentWrapper* self, uint dwPID, char* bstrType, char* bstrExecutablePath, char* bstrCommandLine, PTCVFSErrorCode* pErrCode)
     {
-        *pErrCode = PTCVFSErrorCode.NotImplemented;
+        *pErrCode = PTCVFSErrorCode.PTCVFSErrorCode_NOT_IMPLEMENTED;
         return 1;
     }
 
     internal static unsafe int SearchFolder(IPTCVFSAgentWrapper* self, PTCVFSCallerContext callerContext, char* bstrFolder,
         char* bstrNameFilter, char* bstrContentFilter, uint ulFilterFormats, tagSAFEARRAY** pItemInfos, PTCVFSErrorCode* pErrCode)
     {
-        *pErrCode = PTCVFSErrorCode.NotImplemented;
+        *pErrCode = PTCVFSErrorCode.PTCVFSErrorCode_NOT_IMPLEMENTED;
         return 1;
     }
 
