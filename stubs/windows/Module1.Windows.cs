@@ -15,8 +15,6 @@ partial class Module1
 
     internal static uint GetLastError() => lastError;
 
-    internal static void SetLastError(uint dwErrCode) => lastError = dwErrCode;
-
     internal static unsafe void* malloc(ulong size) => NativeMemory.Alloc((nuint)size);
 
     internal static unsafe void free(void* block) => NativeMemory.Free(block);
