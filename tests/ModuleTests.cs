@@ -81,6 +81,8 @@ public unsafe class ModuleTests
         Assert.Equal(0, Module1.CreateDirectory(Text(folder), null));
         Assert.Equal(183u, Module1.GetLastError());
         Directory.Delete(folder);
+        Assert.Equal(1, Module1.CreateDirectory(Text(folder + Path.DirectorySeparatorChar), null));
+        Directory.Delete(folder);
 
         char* buffer = stackalloc char[256];
         uint length = Module1.FormatMessage(0x1000, null, 2, 0, buffer, 256, null);

@@ -133,7 +133,7 @@ partial class Module1
     {
         string path = new string(lpPathName);
         if (Path.Exists(path)) return Fail(183);
-        if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(path)))) return Fail(3);
+        if (!Directory.Exists(Path.GetDirectoryName(Path.TrimEndingDirectorySeparator(Path.GetFullPath(path))))) return Fail(3);
         Directory.CreateDirectory(path);
         return 1;
     }
